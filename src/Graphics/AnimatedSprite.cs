@@ -1,0 +1,6 @@
+namespace XGame.Graphics
+{
+    class AnimatedSprite
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace XGame.Graphics
+{
+    class BackroundManager
+    {
+        public BackroundManager()
+        {
+        }
+    }
+}

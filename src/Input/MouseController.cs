@@ -1,0 +1,53 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+namespace XGame.Input
+{
+    public class MouseController : GameComponent
+    {
+        private MouseState currentMouseState;
+        private MouseState previouseMouseState;
+
+        public event EventHandler<EventArgs> rightMousePressed;
+        public event EventHandler<EventArgs> rightMouseReleased;
+        public event EventHandler<EventArgs> leftMousePressed;
+        public event EventHandler<EventArgs> leftMouseReleased;
+        public event EventHandler<EventArgs> centerMousePressed;
+        public event EventHandler<EventArgs> centerMouseReleased;
+
+        private Vector2 mousePosition;
+
+        public Vector2 MousePosition
+        {
+            get { return mousePosition; }
+        }
+
+        public MouseController(Game game)
+            : base(game)
+        {
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            currentMouseState = Mouse.GetState();
+
+            mousePosition.X = currentMouseState.X;
+            mousePosition.Y = currentMouseState.Y;
+
+            previouseMouseState = currentMouseState;
+
+            base.Update(gameTime);
+        }
+    }
+}
