@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Input;
 
 namespace XGame.Input
 {
-    class KeyboardControl : GameComponent
+    public class KeyboardControl : GameComponent
     {
         public event EventHandler<EventArgs> ControlPressed;
         public event EventHandler<EventArgs> ControlReleased;
