@@ -44,6 +44,19 @@ namespace XGame.Input
             mousePosition.X = currentMouseState.X;
             mousePosition.Y = currentMouseState.Y;
 
+            if (currentMouseState.LeftButton == ButtonState.Pressed && previouseMouseState.LeftButton == ButtonState.Released && leftMousePressed != null)
+                leftMousePressed(this, EventArgs.Empty);
+            if (currentMouseState.LeftButton == ButtonState.Released && previouseMouseState.LeftButton == ButtonState.Pressed && leftMouseReleased != null)
+                leftMouseReleased(this, EventArgs.Empty);
+            if (currentMouseState.RightButton == ButtonState.Pressed && previouseMouseState.RightButton == ButtonState.Released && rightMousePressed != null)
+                rightMousePressed(this, EventArgs.Empty);
+            if (currentMouseState.RightButton == ButtonState.Released && previouseMouseState.RightButton == ButtonState.Pressed && rightMouseReleased != null)
+                rightMouseReleased(this, EventArgs.Empty);
+            if (currentMouseState.MiddleButton == ButtonState.Pressed && previouseMouseState.MiddleButton == ButtonState.Released && centerMousePressed != null)
+                centerMousePressed(this, EventArgs.Empty);
+            if (currentMouseState.MiddleButton == ButtonState.Released && previouseMouseState.MiddleButton == ButtonState.Pressed && centerMouseReleased != null)
+                centerMouseReleased(this, EventArgs.Empty);
+
             previouseMouseState = currentMouseState;
 
             base.Update(gameTime);

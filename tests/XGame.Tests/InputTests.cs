@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using XGame.Input;
@@ -52,6 +53,40 @@ namespace XGame.Tests
             {
                 TestGame.Xdotool("keyup k");
                 Remove(control);
+            }
+        }
+
+        [Fact]
+        public void MouseControllerFollowsThePointerAndRaisesEachButtonsEventsOnce()
+        {
+            var game = TestGame.Shared;
+            var mouse = Add(new MouseController(game));
+            var seen = new List<string>();
+            mouse.leftMousePressed += (sender, e) => seen.Add("1 pressed");
+            mouse.leftMouseReleased += (sender, e) => seen.Add("1 released");
+            mouse.centerMousePressed += (sender, e) => seen.Add("2 pressed");
+            mouse.centerMouseReleased += (sender, e) => seen.Add("2 released");
+            mouse.rightMousePressed += (sender, e) => seen.Add("3 pressed");
+            mouse.rightMouseReleased += (sender, e) => seen.Add("3 released");
+            try
+            {
+                PointAt(30, 40);
+                game.WaitFor(gameTime => mouse.MousePosition == new Vector2(30, 40));
+                foreach (string button in new[] { "1", "3", "2" })
+                {
+                    TestGame.Xdotool("mousedown " + button);
+                    game.WaitFor(gameTime => seen.Contains(button + " pressed"));
+                    TestGame.Xdotool("mouseup " + button);
+                    game.WaitFor(gameTime => seen.Contains(button + " released"));
+                }
+                PointAt(60, 25);
+                game.WaitFor(gameTime => mouse.MousePosition == new Vector2(60, 25));
+
+                Assert.Equal(new[] { "1 pressed", "1 released", "3 pressed", "3 released", "2 pressed", "2 released" }, seen);
+            }
+            finally
+            {
+                Remove(mouse);
             }
         }
     }
