@@ -183,6 +183,7 @@ namespace XGame
 
             sourceRect = new Rectangle(0, 0, sprite.Width, sprite.Height);
             destinationRect = new Rectangle(0, 0, sprite.Width, sprite.Height);
+            renderColor = Color.White;
         }
         public Sprite(Texture2D Sprite, Game gameRef) : base(gameRef)
         {
@@ -197,6 +198,7 @@ namespace XGame
 
             sourceRect = new Rectangle(0, 0, sprite.Width, sprite.Height);
             destinationRect = new Rectangle(0, 0, sprite.Width, sprite.Height);
+            renderColor = Color.White;
         }
         public Sprite(Texture2D Sprite) : base(null)
         {

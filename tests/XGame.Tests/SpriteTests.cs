@@ -102,5 +102,16 @@ namespace XGame.Tests
             Assert.Equal(new Rectangle(2, 1, 2, 1), sprite.SourceRect);
             Assert.Equal(new Rectangle(0, 0, 6, 2), sprite.DestinationRect);
         }
+
+        [Fact]
+        public void SpritesMadeWithAGameDrawTheirTexture()
+        {
+            foreach (var sprite in new[] { Make((texture, game) => new Sprite(texture, game)),
+                Make((texture, game) => new Sprite(texture, game, CollisonType.PerPixel)) })
+            {
+                sprite.setDesitinationRectPosition(new Vector2(2, 2));
+                AssertDrawnAt(Render(sprite), 0, 0);
+            }
+        }
     }
 }
