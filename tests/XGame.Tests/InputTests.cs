@@ -20,7 +20,7 @@ namespace XGame.Tests
 
         private static T Add<T>(T component) where T : IGameComponent
         {
-            TestGame.Shared.On(() => { TestGame.Shared.Components.Add(component); return true; });
+            TestGame.Shared.On(() => TestGame.Shared.Components.Add(component));
             return component;
         }
 

@@ -87,6 +87,11 @@ namespace XGame.Tests
             return result;
         }
 
+        public void On(Action action)
+        {
+            WaitFor(gameTime => { action(); return true; });
+        }
+
         // Drives the X server as a user does.
         public static void Xdotool(string arguments)
         {

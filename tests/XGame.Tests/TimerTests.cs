@@ -14,11 +14,10 @@ namespace XGame.Tests
             int completed = 0;
             float percentWhileActive = 0;
             timer.onTimerComplete += (sender, e) => completed++;
+            TestGame.Shared.On(() => timer.Start(0.2));
             TestGame.Shared.WaitFor(gameTime =>
             {
-                if (completed == 0 && timer.TotalDuration == 0)
-                    timer.Start(0.2);
-                else if (timer.IsActive)
+                if (timer.IsActive)
                     percentWhileActive = timer.PercentComplete;
                 timer.Update(gameTime);
                 return completed > 0;

@@ -28,7 +28,7 @@ namespace XGame.Tests
 
         private void Set(Action<VirtualPad> change)
         {
-            TestGame.Shared.On(() => { change(pad); return true; });
+            TestGame.Shared.On(() => change(pad));
         }
 
         [Fact]
