@@ -29,30 +29,25 @@ namespace XGame.Tests
             Assert.False(HitTest.hitTestObjectRectangles(SpriteAt(10, 10), SpriteAt(10, 14)));
         }
 
-        private static Color[] Pixels(params Color[] colors)
-        {
-            return colors;
-        }
-
         [Fact]
         public void PixelPerfectHitsWhereBothPixelsAreOpaque()
         {
             Color o = Color.White, t = Color.Transparent;
             // A is 2x2 at (0,0), B 2x2 at (1,1): they share the pixel (1,1), A's last and B's first.
-            Assert.True(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), Pixels(t, t, t, o),
-                new Rectangle(1, 1, 2, 2), Pixels(o, t, t, t), Matrix.Identity));
+            Assert.True(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), new[] { t, t, t, o },
+                new Rectangle(1, 1, 2, 2), new[] { o, t, t, t }, Matrix.Identity));
         }
 
         [Fact]
         public void PixelPerfectMissesWhereEitherSharedPixelIsTransparentOrTheRectanglesAreApart()
         {
             Color o = Color.White, t = Color.Transparent;
-            Assert.False(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), Pixels(o, o, o, t),
-                new Rectangle(1, 1, 2, 2), Pixels(o, o, o, o), Matrix.Identity));
-            Assert.False(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), Pixels(o, o, o, o),
-                new Rectangle(1, 1, 2, 2), Pixels(t, o, o, o), Matrix.Identity));
-            Assert.False(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), Pixels(o, o, o, o),
-                new Rectangle(2, 2, 2, 2), Pixels(o, o, o, o), Matrix.Identity));
+            Assert.False(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), new[] { o, o, o, t },
+                new Rectangle(1, 1, 2, 2), new[] { o, o, o, o }, Matrix.Identity));
+            Assert.False(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), new[] { o, o, o, o },
+                new Rectangle(1, 1, 2, 2), new[] { t, o, o, o }, Matrix.Identity));
+            Assert.False(HitTest.HitTestPixelPerfect(new Rectangle(0, 0, 2, 2), new[] { o, o, o, o },
+                new Rectangle(2, 2, 2, 2), new[] { o, o, o, o }, Matrix.Identity));
         }
     }
 }
