@@ -46,8 +46,8 @@ namespace XGame
             if (CurrentDuration > TotalDuration && isRunning)
             {
                 CurrentDuration = TotalDuration;
-                TimerComplete(EventArgs.Empty);
                 isRunning = false;
+                TimerComplete(EventArgs.Empty);
             }
         }
     }

@@ -51,6 +51,13 @@ namespace XGame.Tests
             Assert.True(timer.IsActive);
             timer.Update(frame);
             Assert.Equal(2, completed);
+
+            timer.onTimerComplete += (sender, e) => { if (completed == 3) timer.Start(0.1); };
+            timer.Start(0.1);
+            timer.Update(frame);
+            Assert.True(timer.IsActive);
+            timer.Update(frame);
+            Assert.Equal(4, completed);
         }
     }
 }
