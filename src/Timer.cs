@@ -22,7 +22,7 @@ namespace XGame
         {
             get
             {
-                return (float)(CurrentDuration / (double)TotalDuration);
+                return (float)(CurrentDuration / TotalDuration);
             }
         }
 
